@@ -29,10 +29,10 @@ namespace Tortoise
         const Int16 TPS = 20;           // ten ms ticks per second
 
         string keyName = "MAC";
-        string defMAC = "00-00-00-00-00-00";
+        string defMAC = "000.000.000";
 
         string SPkeyName = "SerialPort";
-        public string defaultCOM = "COM1:";
+        public string defaultCOM = "COM1";
 
         // Class Objects
         public string[] IPTable = new string[256];
