@@ -15,6 +15,9 @@ namespace Tortoise.Tests
     static class Ui
     {
         public const string KeyPath = @"HKEY_LOCAL_MACHINE\SOFTWARE\EVRAFEN\Tortoise";
+        public static readonly string UnitLog = Environment.GetEnvironmentVariable("UNIT_LOG");
+        public static readonly string UnitAddress = Environment.GetEnvironmentVariable("UNIT_ADDRESS") ?? "127.0.0.2";
+        public const string UnitMac = "001.002.003";     // the stand-in's MAC, as the program writes it
         static Control marshal;
 
         static Ui()
@@ -22,6 +25,8 @@ namespace Tortoise.Tests
             // The tests keep their own registry, never the user's
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH",
                 Path.Combine(Path.GetTempPath(), "tortoise-tests-" + Process.GetCurrentProcess().Id));
+            // The serial ports and the USB line are linked beside the stand-in's log (stubs/lab)
+            if (UnitLog != null) Directory.SetCurrentDirectory(Path.GetDirectoryName(UnitLog));
             var ready = new ManualResetEvent(false);
             Control ui = null;
             var thread = new Thread(() =>
@@ -95,7 +100,24 @@ namespace Tortoise.Tests
             });
         }
 
-        public static string Text(Form f, string control) { return Do(() => f.Controls.Find(control, true)[0].Text); }
+        // A control's text as it shows: the program fills its labels from arrays ending in NULs
+        public static string Text(Form f, string control) { return Do(() => f.Controls.Find(control, true)[0].Text.TrimEnd('\0', ' ')); }
+
+        // What the unit stand-in has received and answered so far
+        public static string Unit() { return File.ReadAllText(UnitLog); }
+
+        // Waits for the unit data that every connection reads: 'G', 'H' and then 'Y'
+        public static void UnitData(TortoiseMain f)
+        {
+            Until(() => Text(f, "T1B8") == "BAND 8", 30);
+            Assert.Equal("1930.00-1935.00", Text(f, "T1FR1"));
+            Assert.Equal("10.0-47.0", Text(f, "T1DB8"));
+            Assert.Equal("50.12", Text(f, "T1W8"));
+            Assert.Equal("FW 2.10", Text(f, "FIRMWARE"));
+            Assert.Equal("SN0042", Text(f, "SN"));
+            Assert.Equal(UnitAddress, Text(f, "ADDRESS"));
+            Assert.Equal("BAND 1", Text(f, "T1B1"));
+        }
 
         public static object Field(object o, string name)
         {
