@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -100,11 +101,43 @@ namespace Tortoise.Tests
             });
         }
 
-        // A control's text as it shows: the program fills its labels from arrays ending in NULs
-        public static string Text(Form f, string control) { return Do(() => f.Controls.Find(control, true)[0].Text.TrimEnd('\0', ' ')); }
+        // A control's text as it shows: the program fills its labels from arrays of characters ending in NULs
+        public static string Text(Form f, string control) { return Do(() => f.Controls.Find(control, true)[0].Text.Split('\0')[0].TrimEnd()); }
 
         // What the unit stand-in has received and answered so far
         public static string Unit() { return File.ReadAllText(UnitLog); }
+
+        // Opens the main window and connects it to the unit stand-in over the USB line
+        public static TortoiseMain Connect()
+        {
+            TortoiseMain f = Open();
+            Until(() => File.Exists("Tortoise"));
+            Click(f, "USB_Click");
+            UnitData(f);
+            return f;
+        }
+
+        // Whether an LED of the window is lit (green) on the screen within a few seconds
+        public static bool Lit(TortoiseMain f, string led)
+        {
+            var watch = Stopwatch.StartNew();
+            while (watch.Elapsed.TotalSeconds < 3)
+            {
+                Color c = Do(() =>
+                {
+                    Control pb = f.Controls.Find(led, true)[0];
+                    Point at = pb.PointToScreen(new Point(pb.Width / 2, pb.Height / 2));
+                    using (var bitmap = new Bitmap(1, 1))
+                    {
+                        using (Graphics g = Graphics.FromImage(bitmap)) g.CopyFromScreen(at, Point.Empty, new Size(1, 1));
+                        return bitmap.GetPixel(0, 0);
+                    }
+                });
+                if (c.ToArgb() == Color.LightGreen.ToArgb()) return true;
+                Thread.Sleep(20);
+            }
+            return false;
+        }
 
         // Waits for the unit data that every connection reads: 'G', 'H' and then 'Y'
         public static void UnitData(TortoiseMain f)
