@@ -22,6 +22,26 @@ namespace Tortoise.Tests
         }
 
         [Fact]
+        public void TcpIpAsksForTheMacWhileNoneIsSet()
+        {
+            Registry.SetValue(Ui.KeyPath, "MAC", "");
+            TortoiseMain f = Ui.Open();
+            try
+            {
+                Ui.Click(f, "Connect_Click");
+                string text;
+                Ui.Press(Ui.MessageBox(out text), "OK");
+                Assert.Equal("Please Enter Supplied MAC", text);
+                GetMAC dialog = Ui.Dialog<GetMAC>();
+                Ui.Set(dialog, "MAC", Ui.UnitMac);
+                Ui.Press(dialog, "OK");
+                Ui.Until(() => !dialog.Visible);
+                Assert.Equal(Ui.UnitMac, Registry.GetValue(Ui.KeyPath, "MAC", null));
+            }
+            finally { Ui.Close(f); }
+        }
+
+        [Fact]
         public void TcpIpWithAMacThatNoUnitHasCantFindIt()
         {
             Registry.SetValue(Ui.KeyPath, "MAC", "009.009.009");
