@@ -35,7 +35,6 @@ namespace Tortoise.Tests
                 GetMAC dialog = Ui.Dialog<GetMAC>();
                 Ui.Set(dialog, "MAC", Ui.UnitMac);
                 Ui.Press(dialog, "OK");
-                Ui.Until(() => !dialog.Visible);
                 Assert.Equal(Ui.UnitMac, Registry.GetValue(Ui.KeyPath, "MAC", null));
             }
             finally { Ui.Close(f); }
@@ -68,7 +67,6 @@ namespace Tortoise.Tests
                 SetDefaultSerial serial = Ui.Dialog<SetDefaultSerial>();
                 Ui.Set(serial, "COM3", true);
                 Ui.Press(serial, "OK");
-                Ui.Until(() => !serial.Visible);
                 Ui.Click(f, "RS232_Click");
                 Ui.UnitData(f);
                 Assert.Equal(1, f.RS232Connect);

@@ -70,7 +70,6 @@ namespace Tortoise.Tests
             Assert.Equal(Ui.Text(f, "T1B2"), Ui.Text(dialog, "BandName"));
             Ui.Set(dialog, "BandName", name);
             Ui.Press(dialog, button);
-            Ui.Until(() => !dialog.Visible);
         }
 
         [Fact]
@@ -110,7 +109,6 @@ namespace Tortoise.Tests
                 Ui.Click(f, "btnCDMA_Click");
                 CdmaParms dialog = Ui.Dialog<CdmaParms>();
                 Ui.Press(dialog, "Cancel");
-                Ui.Until(() => !dialog.Visible);
                 Assert.False(dialog.Send);
 
                 Ui.Click(f, "btnCDMA_Click");

@@ -35,7 +35,6 @@ namespace Tortoise.Tests
                 Assert.Equal("000.000.000", Ui.Do(() => dialog.MAC.Text));
                 Ui.Set(dialog, "MAC", "001.002.003");
                 Ui.Press(dialog, "OK");
-                Ui.Until(() => !dialog.Visible);
                 Assert.Equal("001.002.003", Registry.GetValue(Ui.KeyPath, "MAC", null));
                 Assert.Equal("001.002.003", Ui.Text(f, "Tortoise_MACADDRESS"));
 
@@ -43,7 +42,6 @@ namespace Tortoise.Tests
                 dialog = Ui.Dialog<GetMAC>();
                 Ui.Set(dialog, "MAC", "009.009.009");
                 Ui.Press(dialog, "Cancel");
-                Ui.Until(() => !dialog.Visible);
                 Assert.Equal("001.002.003", Registry.GetValue(Ui.KeyPath, "MAC", null));
             }
             finally { Ui.Close(f); }
@@ -61,7 +59,6 @@ namespace Tortoise.Tests
                 Assert.Equal("COM1", Ui.Do(() => dialog.GetSerialPort()));
                 Ui.Set(dialog, "COM2", true);
                 Ui.Press(dialog, "OK");
-                Ui.Until(() => !dialog.Visible);
                 Assert.Equal("COM2", Registry.GetValue(Ui.KeyPath, "SerialPort", null));
                 Assert.Equal("COM2", f.defaultCOM);
             }
@@ -78,7 +75,6 @@ namespace Tortoise.Tests
                 AboutBox about = Ui.Dialog<AboutBox>();
                 Assert.Equal("Version 2.10", Ui.Text(about, "labelVersion"));
                 Ui.Press(about, "OK");
-                Ui.Until(() => !about.Visible);
             }
             finally { Ui.Close(f); }
         }

@@ -85,9 +85,11 @@ namespace Tortoise.Tests
             return box;
         }
 
+        // Presses a button that closes the dialog, and waits until it has closed
         public static void Press(Form dialog, string button)
         {
             Do(() => { dialog.Controls.Cast<Control>().OfType<Button>().First(b => b.Name == button || b.Text == button).PerformClick(); return 0; });
+            Until(() => !dialog.Visible);
         }
 
         public static void Set(Form dialog, string control, object value)
