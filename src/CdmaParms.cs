@@ -32,6 +32,13 @@ namespace Tortoise
 
         private void btnSend_Click(object sender, EventArgs e)
         {
+            // Under Mono a field may show a typed number that its Value has not taken: take what each shows
+            foreach (NumericUpDown field in new NumericUpDown[] { PnOffset, Chip, Subchip, CallDelay })
+            {
+                decimal shown;
+                if (decimal.TryParse(field.Text, out shown))
+                    field.Value = Math.Max(field.Minimum, Math.Min(field.Maximum, shown));
+            }
             Send = true;
         }
 

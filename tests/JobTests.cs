@@ -113,14 +113,14 @@ namespace Tortoise.Tests
 
                 Ui.Click(f, "btnCDMA_Click");
                 dialog = Ui.Dialog<CdmaParms>();
-                Ui.Set(dialog, "PnOffset", 12m);
-                Ui.Set(dialog, "Chip", 3m);
-                Ui.Set(dialog, "Subchip", 2m);
-                Ui.Set(dialog, "CallDelay", 250m);
+                Ui.Set(dialog, "PnOffset", "168");     // the fields' text, as typing sets it
+                Ui.Set(dialog, "Chip", "12");
+                Ui.Set(dialog, "Subchip", "3");
+                Ui.Set(dialog, "CallDelay", "250");
                 Ui.Press(dialog, "Send");
                 Ui.Until(() => Ui.Unit().Contains("\na "));
                 Assert.Contains("a count 3 burst delay 0 call delay 250 lines '     CDMA Parameters' '-------------------------' "
-                    + "'PN Offset: 12' 'Chip: 3' 'Subchip: 2'\n", Ui.Unit());
+                    + "'PN Offset: 168' 'Chip: 12' 'Subchip: 3'\n", Ui.Unit());
                 Assert.Single(Ui.Unit().Split('\n'), l => l.StartsWith("a "));
             }
             finally { Ui.Close(f); }

@@ -97,7 +97,7 @@ namespace Tortoise.Tests
             Do(() =>
             {
                 Control c = dialog.Controls.Find(control, true)[0];
-                PropertyInfo p = c.GetType().GetProperty(c is NumericUpDown ? "Value" : c is RadioButton ? "Checked" : "Text");
+                PropertyInfo p = c.GetType().GetProperty(c is RadioButton ? "Checked" : "Text");
                 p.SetValue(c, value);
                 return 0;
             });
