@@ -15,7 +15,7 @@ namespace Tortoise.Tests
     // Runs the program's forms on a UI thread of their own and works them as a user would
     static class Ui
     {
-        public const string KeyPath = @"HKEY_LOCAL_MACHINE\SOFTWARE\EVRAFEN\Tortoise";
+        public static readonly string KeyPath = @"HKEY_LOCAL_MACHINE\SOFTWARE\EVRAFEN\Tortoise";
         public static readonly string UnitLog = Environment.GetEnvironmentVariable("UNIT_LOG");
         public static readonly string UnitAddress = Environment.GetEnvironmentVariable("UNIT_ADDRESS") ?? "127.0.0.2";
         public const string UnitMac = "001.002.003";     // the stand-in's MAC, as the program writes it
