@@ -209,7 +209,7 @@ namespace Tortoise
         [DllImport("FTD2XX.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Winapi)]
         public static extern bool FT_W32_PurgeComm(UInt32 handle, UInt32 Flags);
         [DllImport("FTD2XX.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Winapi)]
-        public static extern bool FT_W32_GetCommModemStatus(UInt32 handle, UInt32 dwStat);
+        public static unsafe extern bool FT_W32_GetCommModemStatus(UInt32 handle, UInt32* lpdwStat);
         [DllImport("FTD2XX.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Winapi)]
         public static unsafe extern bool FT_W32_GetCommState(UInt32 hHandle, UInt32* lpftDcb);
         [DllImport("FTD2XX.dll", ExactSpelling = true, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Winapi)]
@@ -1424,7 +1424,17 @@ namespace Tortoise
                 LANConnect = 0;
                 return;
             }
-            Tortoise_Socket.EndConnect(ar);
+            try
+            {
+                Tortoise_Socket.EndConnect(ar);
+            }
+            catch (SocketException e)
+            {
+                LANConnect = 0;
+                Tortoise_Socket.Close();
+                MessageBox.Show(e.Message, "TORTOISE", MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Asterisk);
+                return;
+            }
             LANConnect = 1;
             RequestUnitData = true;
             RemoveButtons();
@@ -1471,6 +1481,13 @@ namespace Tortoise
                 LANConnect = 0;
                 Wait_Ack = true;
                 MessageBox.Show(e.ToString(), "TORTOISE", MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Asterisk);
+                return;
+            }
+            if (bytesRead == 0)             // The unit closed the connection
+            {
+                LANConnect = 0;
+                Wait_Ack = true;
+                Tortoise_Socket.Close();
                 return;
             }
 
@@ -1988,7 +2005,7 @@ namespace Tortoise
 
             t1 = ll;
             t2 = lm; t2 *= 65536.0;
-            t3 = lh; t3 *= 131072.0;
+            t3 = lh; t3 *= 4294967296.0;
             val = t3 + t2 + t1;
             return (val);
         }
@@ -2110,11 +2127,11 @@ namespace Tortoise
             // Create On Invocation
             txt = new string('\0', 32);
             txt = TX1Freq.Text;
-            val = double.Parse(txt, System.Globalization.NumberStyles.Number);
+            if (!double.TryParse(txt, System.Globalization.NumberStyles.Number, null, out val)) return;
             val *= 1000000;
             lv = (UInt64)val;
             txt = TX1Power.Text;
-            val = double.Parse(txt, System.Globalization.NumberStyles.Number);
+            if (!double.TryParse(txt, System.Globalization.NumberStyles.Number, null, out val)) return;
 
             val *= 10;
             UInt64 p = (UInt64)val;
@@ -2589,7 +2606,18 @@ namespace Tortoise
         {
             if (Connected) return;
             Tortoise_RS232 = new SerialPort(defaultCOM, 38400);
-            Tortoise_RS232.Open();
+            try
+            {
+                Tortoise_RS232.Open();
+            }
+            catch (IOException ex)
+            {
+                MessageBox.Show(ex.Message, "TORTOISE", MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Asterisk);
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                MessageBox.Show(ex.Message, "TORTOISE", MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Asterisk);
+            }
             if (Tortoise_RS232.IsOpen)
             {
                 RS232Connect = 1;
@@ -2617,7 +2645,7 @@ namespace Tortoise
                 unsafe
                 {
                     Temp = 0;
-                    TortoiseMain.FT_W32_GetCommModemStatus(USBHandle, (uint)(Temp));
+                    TortoiseMain.FT_W32_GetCommModemStatus(USBHandle, &Temp);
                 }
                 TortoiseMain.FTTIMEOUTS timeouts;
                 unsafe
@@ -3006,6 +3034,7 @@ namespace Tortoise
             catch (SocketException)
             {
                 LANConnect = 0;
+                Tortoise_Socket.Close();
                 return;
             }
 
@@ -3016,6 +3045,7 @@ namespace Tortoise
             catch (SocketException)
             {
                 LANConnect = 0;
+                Tortoise_Socket.Close();
                 return;
             }
 
@@ -3031,6 +3061,7 @@ namespace Tortoise
             catch (SocketException)
             {
                 LANConnect = 0;
+                Tortoise_Socket.Close();
                 return;
             }
             Led(Tx_Led, gb);
@@ -3050,16 +3081,18 @@ namespace Tortoise
                 catch (SocketException)
                 {
                     LANConnect = 0;
+                    Tortoise_Socket.Close();
                     return;
                 }
 
                 try
                 {
-                    Tortoise_Socket.Bind(Remote);
+                    if (!Tortoise_Socket.IsBound) Tortoise_Socket.Bind(Remote);
                 }
                 catch (SocketException)
                 {
                     LANConnect = 0;
+                    Tortoise_Socket.Close();
                     return;
                 }
                 Led(Rec_Led, gb);
@@ -3115,6 +3148,7 @@ namespace Tortoise
             catch (SocketException)
             {
                 LANConnect = 0;
+                Tortoise_Socket.Close();
                 return;
             }
 
@@ -3125,6 +3159,7 @@ namespace Tortoise
             catch (SocketException)
             {
                 LANConnect = 0;
+                Tortoise_Socket.Close();
                 return;
             }
 
@@ -3140,6 +3175,7 @@ namespace Tortoise
             catch (SocketException)
             {
                 LANConnect = 0;
+                Tortoise_Socket.Close();
                 return;
             }
             GetBroadcast();
@@ -3242,6 +3278,7 @@ namespace Tortoise
             catch (SocketException)
             {
                 LANConnect = 0;
+                Tortoise_Socket.Close();
                 return (false);
             }
             address = new byte[4];
@@ -3256,6 +3293,7 @@ namespace Tortoise
             catch (SocketException)
             {
                 LANConnect = 0;
+                Tortoise_Socket.Close();
                 return (false);
             }
             Led(Tx_Led, gb);
@@ -3369,6 +3407,7 @@ namespace Tortoise
             {
                 defaultCOM = serial.GetSerialPort();
                 SerialPort_to_Registry();
+                serial.Dispose();
                 return;
             }
             serial.Dispose();
@@ -3437,7 +3476,7 @@ namespace Tortoise
                 msg_count = Tortoise_Socket.Available;
                 if (msg_count <= 0)
                 {
-                    break;
+                    continue;
                 }
                 Led(Rec_Led, gb);
                 EndPoint Remote = new IPEndPoint(IPAddress.Broadcast, 30718);
@@ -3504,9 +3543,8 @@ namespace Tortoise
                 cnt = Toolbox.ToBytes(cdmaParms.SubchipStr, ref F1Cmd, dataPointer);
                 dataPointer += cnt;
                 F1Cmd[dataPointer++] = 0;
-                Cmdlen = 262; 
-                TortoiseCommand(F1Cmd, Cmdlen);
-                Command_to_Tortotise();
+                TortoiseCommand(F1Cmd, 262);
+                if (!Wait_Ack) Command_to_Tortotise();
             }
         }
     }

@@ -118,6 +118,6 @@ int FT_W32_PurgeComm(uint32_t h, uint32_t flags) { return valid(h) && tcflush((i
 
 int FT_W32_GetCommModemStatus(uint32_t h, uint32_t *status)
 {
-    if (status) *status = 0;
+    *status = 0;                /* a pseudo-terminal has no modem lines */
     return valid(h);
 }

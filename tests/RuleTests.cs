@@ -71,6 +71,7 @@ namespace Tortoise.Tests
             try
             {
                 Assert.Equal(1960500000.0, f.TortoiseFreq(1960500000 & 0xFFFF, 1960500000 >> 16, 0));
+                Assert.Equal(5800000000.0, f.TortoiseFreq(64000, 22964, 1));     // the high word weighs 2^32
                 Assert.Equal(1.0, f.dB_To_Watt(30.0), 6);
                 Assert.Equal(50.12, f.dB_To_Watt(47.0), 2);
                 Assert.Equal(12.00, f.AdtoV(821), 2);
