@@ -1357,14 +1357,14 @@ namespace Tortoise
             {
                 if (!Wait_Ack)
                 {
-                    Command_to_Tortotise();
+                    Command_to_Tortoise();
                 }
                 return;
             }
             if (Connected && HaveUnitData)
             {
                 GetStatus();
-                Command_to_Tortotise();
+                Command_to_Tortoise();
                 return;
             }
             if (Connected && RequestUnitData)
@@ -1372,7 +1372,7 @@ namespace Tortoise
                 RequestUnitData = false;
                 F1Cmd[0] = (byte)'G';    // 'G'
                 TortoiseCommand(F1Cmd, 1);
-                Command_to_Tortotise();
+                Command_to_Tortoise();
             }
         }
 
@@ -2633,7 +2633,7 @@ namespace Tortoise
         // Connects directly to the host over USB.
         private void USB_Click(object sender, EventArgs e)
         {
-            UInt32 Temp;
+            UInt32 modemStatus;
             char[] nbuff = new char[32];
             string nam = new string(' ', 32);
             if (Connected) return;        
@@ -2644,8 +2644,8 @@ namespace Tortoise
             {
                 unsafe
                 {
-                    Temp = 0;
-                    TortoiseMain.FT_W32_GetCommModemStatus(USBHandle, &Temp);
+                    modemStatus = 0;
+                    TortoiseMain.FT_W32_GetCommModemStatus(USBHandle, &modemStatus);
                 }
                 TortoiseMain.FTTIMEOUTS timeouts;
                 unsafe
@@ -2747,10 +2747,8 @@ namespace Tortoise
         public unsafe void USBReceive()
         {
             Boolean alive;
-            UInt32* pdcmd;
-            UInt32 cmd;
+            UInt32 bytesRead;
             int i;
-            pdcmd = &cmd;
             USB_Terminate = false;
             rdi = 0;
             while (!USB_Terminate)
@@ -2759,14 +2757,14 @@ namespace Tortoise
                 {
                     fixed (byte* txb = &TxBuffer[0])
                     {
-                        FT_W32_WriteFile(USBHandle, txb, USB_slen, pdcmd, 0);
+                        FT_W32_WriteFile(USBHandle, txb, USB_slen, &bytesRead, 0);
                     }
                     USB_Send = false;
                 }
 
                 fixed (byte* txb = &ReceiveBuffer[0])
                 {
-                    alive = FT_W32_ReadFile(USBHandle, txb, 8, pdcmd, 0);
+                    alive = FT_W32_ReadFile(USBHandle, txb, 8, &bytesRead, 0);
                 }
                 if (!alive)
                 {
@@ -2774,12 +2772,12 @@ namespace Tortoise
                     Thread.Sleep(50);
                     continue;
                 }
-                if (cmd == 0)
+                if (bytesRead == 0)
                 {
                     Thread.Sleep(50);
                     continue;
                 }
-                for (i = 0; i < cmd; i++)
+                for (i = 0; i < bytesRead; i++)
                 {
                     // We need to check if processing is complete.
                     alive = ServiceReceive(ReceiveBuffer[i]);
@@ -2803,10 +2801,10 @@ namespace Tortoise
                 this.Invoke(this.LedDelegate, new object[] { Pb, Br });
                 return;
             }
-            Graphics gb = Pb.CreateGraphics();
+            Graphics graphics = Pb.CreateGraphics();
             Rectangle re = Pb.ClientRectangle;
-            gb.FillRectangle(Br, re);
-            gb.Dispose();
+            graphics.FillRectangle(Br, re);
+            graphics.Dispose();
         }
         private void TortoiseMain_HelpButtonClicked(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -2864,7 +2862,7 @@ namespace Tortoise
             Ttick = TPS;        // Now we can request status again
             Wait_Ack = false;
         }
-        public void Command_to_Tortotise()
+        public void Command_to_Tortoise()
         {
             int i;
 
@@ -3544,7 +3542,7 @@ namespace Tortoise
                 dataPointer += cnt;
                 F1Cmd[dataPointer++] = 0;
                 TortoiseCommand(F1Cmd, 262);
-                if (!Wait_Ack) Command_to_Tortotise();
+                if (!Wait_Ack) Command_to_Tortoise();
             }
         }
     }
