@@ -1729,9 +1729,9 @@ namespace Tortoise
 
                     
                     a = ReceiveData[j]; a += (UInt16)(ReceiveData[j + 1] * 0x100);
-                    val = (double)a;
+                    val = a;
                     a = ReceiveData[j + 2]; a += (UInt16)(ReceiveData[j + 3] * 0x100);
-                    vd = (double)a;
+                    vd = a;
                     val /= 10.0;
                     vd /= 10.0;
                     stext = "{0:f1}-{1:f1}";
@@ -1831,9 +1831,9 @@ namespace Tortoise
                 stext.Remove(0, stext.Length);
 
                 vl = ReceiveData[j]; vl += (UInt16)(ReceiveData[j + 1] * 0x100);
-                val = (double)vl;
+                val = vl;
                 vl = ReceiveData[j + 2]; vl += (UInt16)(ReceiveData[j + 3] * 0x100);
-                vd = (double)vl;
+                vd = vl;
                 val /= 10.0;
                 vd /= 10.0;
                 stext = "{0:f1}-{1:f1}";
@@ -2035,11 +2035,11 @@ namespace Tortoise
             lla = 0;
             lla = (ReceiveData[4] * 0x1000000UL); lla += (ReceiveData[3] * 0x10000UL); lla += (ReceiveData[2] * 0x100UL); 
             lla += ReceiveData[1];
-            freq = (double)lla;
+            freq = lla;
             freq /= 1000000.0;
             lla = 0;
             lla = (ReceiveData[6] * 0x100UL); lla += (ReceiveData[5]);
-            power = (double)lla;
+            power = lla;
             power /= 10.0;
             SetFreqPower(1, freq, power);
             TX_Status(1, ReceiveData[8]);
@@ -2048,18 +2048,18 @@ namespace Tortoise
             lla = 0;
             lla = (ReceiveData[30] * 0x1000000UL); lla += (ReceiveData[29] * 0x10000UL); lla += (ReceiveData[28] * 0x100UL); 
             lla += ReceiveData[27];
-            freq = (double)lla;
+            freq = lla;
             freq /= 1000000.0;
             lla = 0;
             lla = (ReceiveData[32] * 0x100UL); lla += (ReceiveData[31]);
-            power = (double)lla;
+            power = lla;
             power /= 10.0;
             SetFreqPower(2, freq, power);
             TX_Status(2, ReceiveData[34]);
 
             // System Temperature was TM[17]
             pad = ReceiveData[53]; pad += (UInt16)(ReceiveData[54] * 0x100);
-            temp = (double)pad;
+            temp = pad;
             temp *= VREF;
             temp /= 1024;
             temp -= 0.5;
@@ -2553,7 +2553,7 @@ namespace Tortoise
             // Setup parameters for Sector Download
             si = 0;             // si is FlashBuffer Index for sectors
             sadd = 0;           // sadd is FLASH sector address to be programmed
-            stx = (byte)0;      // stx = 0 and is used to indicate Page 0 Flash programming
+            stx = 0;            // stx = 0 and is used to indicate Page 0 Flash programming
             ns = 3;             // Programming three sectors for 192 bytes and IP addres
             ProgSector('h');    // Sends ney characters in one sector to be programmed
         }
@@ -2639,22 +2639,22 @@ namespace Tortoise
             if (Connected) return;        
             nam = "Tortoise";
             nam.CopyTo(0, nbuff, 0, nam.Length);
-            USBHandle = Tortoise.TortoiseMain.FT_W32_CreateFile(nbuff, 0x80000000 | 0x40000000, 0, 0, 3 /* OPEN_EXISTING */, 2 /* OVERLAPPED */, 0);
+            USBHandle = FT_W32_CreateFile(nbuff, 0x80000000 | 0x40000000, 0, 0, 3 /* OPEN_EXISTING */, 2 /* OVERLAPPED */, 0);
             if (USBHandle != 0xFFFFFFFF)
             {
                 unsafe
                 {
                     modemStatus = 0;
-                    TortoiseMain.FT_W32_GetCommModemStatus(USBHandle, &modemStatus);
+                    FT_W32_GetCommModemStatus(USBHandle, &modemStatus);
                 }
-                TortoiseMain.FTTIMEOUTS timeouts;
+                FTTIMEOUTS timeouts;
                 unsafe
                 {
-                    TortoiseMain.FTDCB dcb;
-                    TortoiseMain.FT_W32_GetCommState(USBHandle, (uint*)(&dcb));
+                    FTDCB dcb;
+                    FT_W32_GetCommState(USBHandle, (uint*)(&dcb));
                     dcb.BaudRate = 38400;
-                    TortoiseMain.FT_W32_SetCommState(USBHandle, (uint*)(&dcb));
-                    TortoiseMain.FT_W32_GetCommTimeouts(USBHandle, (uint*)(&timeouts));
+                    FT_W32_SetCommState(USBHandle, (uint*)(&dcb));
+                    FT_W32_GetCommTimeouts(USBHandle, (uint*)(&timeouts));
 
                     timeouts.ReadIntervalTimeout = 0;
                     timeouts.ReadTotalTimeoutMultiplier = 0;
@@ -2663,7 +2663,7 @@ namespace Tortoise
                     timeouts.WriteTotalTimeoutConstant = 100;
 
 
-                    TortoiseMain.FT_W32_SetCommTimeouts(USBHandle, (uint*)(&timeouts));
+                    FT_W32_SetCommTimeouts(USBHandle, (uint*)(&timeouts));
                 }
                 rdi = 0;
                 USB_Terminate = false;
@@ -2983,7 +2983,7 @@ namespace Tortoise
 
         public void Save_MAC(int mi)
         {
-            Int16 a, b, c, d, e, f;
+            byte a, b, c, d, e, f;
             char[] txt = new char[64];
             a = ReceiveData[mi];
             b = ReceiveData[mi + 1];
@@ -2991,12 +2991,12 @@ namespace Tortoise
             d = ReceiveData[mi + 3];
             e = ReceiveData[mi + 4];
             f = ReceiveData[mi + 5];
-            MACTable[tbl_inx, 0] = (byte)a;
-            MACTable[tbl_inx, 1] = (byte)b;
-            MACTable[tbl_inx, 2] = (byte)c;
-            MACTable[tbl_inx, 3] = (byte)d;
-            MACTable[tbl_inx, 4] = (byte)e;
-            MACTable[tbl_inx, 5] = (byte)f;
+            MACTable[tbl_inx, 0] = a;
+            MACTable[tbl_inx, 1] = b;
+            MACTable[tbl_inx, 2] = c;
+            MACTable[tbl_inx, 3] = d;
+            MACTable[tbl_inx, 4] = e;
+            MACTable[tbl_inx, 5] = f;
             string t = a.ToString("X02") + "-" + b.ToString("X02") + "-" + c.ToString("X02") + "-" + d.ToString("X02") + "-" + e.ToString("X02") + "-" + f.ToString("X02");
             tbl_inx++;
             t = string.Format(t, d, e, f);
@@ -3519,7 +3519,7 @@ namespace Tortoise
                 //element count
                 F1Cmd[1] = 3;
                 //burstDelay
-                Toolbox.ToBytes((UInt32)0, ref F1Cmd, 2);
+                Toolbox.ToBytes(0, ref F1Cmd, 2);
                 //callDelay
                 Toolbox.ToBytes((UInt32)cdmaParms.Delay, ref F1Cmd, 6);
                 F1Cmd[10] = 0;
