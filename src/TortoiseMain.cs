@@ -1446,11 +1446,10 @@ namespace Tortoise
             {
                 Tortoise_Socket.EndSend(ar);
             }
-            catch (SocketException e)
+            catch (SocketException)
             {
                 LANConnect = 0;
                 Wait_Ack = true;
-                string ErrorMessage = e.Message;
                 return;
             }
             LANReceiving();
@@ -1493,10 +1492,6 @@ namespace Tortoise
 
             for (bc = 0; bc < bytesRead; bc++)
             {
-                if (bytesRead == 0)
-                {
-                    break;
-                }
                 goforit = ServiceReceive(ReceiveBuffer[bc]);    // Process data
                 if (goforit == true)
                 {
@@ -1669,9 +1664,6 @@ namespace Tortoise
                 return;
             }
 
-            text = new char[256];
-            stext = new string(' ', 256);
-
             j = 66;              // initial byte offest for TX1
 
             if (TX == 1)
@@ -1689,8 +1681,7 @@ namespace Tortoise
                     mh = ReceiveData[j + 4]; mh += (UInt16)(ReceiveData[j + 5] * 0x100);
                     freq2 = TortoiseFreq(ml, mm, mh);
                     freq2 /= 1000000;
-                    stext = "{0:f2}-{1:f2}";
-                    stext = String.Format(stext, freq1, freq2);
+                    stext = String.Format("{0:f2}-{1:f2}", freq1, freq2);
                     stext.CopyTo(0, text, 0, stext.Length);
                     j += 6;
                     switch (i)
@@ -1734,8 +1725,7 @@ namespace Tortoise
                     vd = a;
                     val /= 10.0;
                     vd /= 10.0;
-                    stext = "{0:f1}-{1:f1}";
-                    stext = String.Format(stext, val, vd);
+                    stext = String.Format("{0:f1}-{1:f1}", val, vd);
 
                     stext.CopyTo(0, text, 0, stext.Length);
                     switch (i)
@@ -1773,8 +1763,7 @@ namespace Tortoise
 
 
                     vr = dB_To_Watt(vd);
-                    stext = "{0:f2}";
-                    stext = String.Format(stext, vr);
+                    stext = String.Format("{0:f2}", vr);
                     stext.CopyTo(0, text, 0, stext.Length);
                     switch (i)
                     {
@@ -1819,8 +1808,7 @@ namespace Tortoise
                 mh = ReceiveData[j + 4]; mh += (UInt16)(ReceiveData[j + 5] * 0x100);
                 freq2 = TortoiseFreq(ml, mm, mh);
                 freq2 /= 1000000;
-                stext = "{0:f2}-{1:f2}";
-                stext = String.Format(stext, freq1, freq2);
+                stext = String.Format("{0:f2}-{1:f2}", freq1, freq2);
                 stext.CopyTo(0, text, 0, stext.Length);
                 j += 6;
 
@@ -1836,8 +1824,7 @@ namespace Tortoise
                 vd = vl;
                 val /= 10.0;
                 vd /= 10.0;
-                stext = "{0:f1}-{1:f1}";
-                stext = String.Format(stext, val, vd);
+                stext = String.Format("{0:f1}-{1:f1}", val, vd);
                 stext.CopyTo(0, text, 0, stext.Length);
 
                 for (l = 0; l < 256; l++)
@@ -1847,8 +1834,7 @@ namespace Tortoise
                 stext.Remove(0, stext.Length);
 
                 vr = dB_To_Watt(vd);
-                stext = "{0:f2}";
-                stext = String.Format(stext, vr);
+                stext = String.Format("{0:f2}", vr);
                 stext.CopyTo(0, text, 0, stext.Length);
 
                 j += 4;
@@ -1986,8 +1972,7 @@ namespace Tortoise
                 this.Invoke(this.TextDelegate, new object[] { L, text });
                 return;
             }
-            string s = new string(text);
-            L.Text = s;
+            L.Text = new string(text);
             return;
         }
         public void ClearF1()
@@ -2000,14 +1985,12 @@ namespace Tortoise
         // ll = lo 16 bits, lm = middle 16 bits, lh is higher 16 bits
         public double TortoiseFreq(UInt16 ll, UInt16 lm, UInt16 lh)
         {
-            double val;
             double t1, t2, t3;
 
             t1 = ll;
             t2 = lm; t2 *= 65536.0;
             t3 = lh; t3 *= 4294967296.0;
-            val = t3 + t2 + t1;
-            return (val);
+            return (t3 + t2 + t1);
         }
 
         public double dB_To_Watt(double db)
@@ -2028,9 +2011,7 @@ namespace Tortoise
             UInt16 pad;
             char[] text = new char[16];
             int i;
-            string s = new string(' ', 16);
-            string sa = new string(' ', 16);
-            string sb = new string(' ', 16);
+            string s, sa, sb;
 
             lla = 0;
             lla = (ReceiveData[4] * 0x1000000UL); lla += (ReceiveData[3] * 0x10000UL); lla += (ReceiveData[2] * 0x100UL); 
@@ -2064,8 +2045,7 @@ namespace Tortoise
             temp /= 1024;
             temp -= 0.5;
             temp *= 100.0;
-            s = "{0:f2} C";
-            s = String.Format(s, temp);
+            s = String.Format("{0:f2} C", temp);
             s.CopyTo(0, text, 0, s.Length);
             DisplayText(DegC, text);
             for (i = 0; i < 16; i++)
@@ -2075,8 +2055,7 @@ namespace Tortoise
 
             pad = ReceiveData[55]; pad += (UInt16)(ReceiveData[56] * 0x100);
             volts = AdtoV(pad);
-            sa = "{0:f2} V";
-            sa = String.Format(sa, volts);
+            sa = String.Format("{0:f2} V", volts);
             sa.CopyTo(0, text, 0, sa.Length);
             DisplayText(Volts, text);
             for (i = 0; i < 16; i++)
@@ -2090,8 +2069,7 @@ namespace Tortoise
             pad = ReceiveData[23]; pad += (UInt16)(ReceiveData[24] * 0x100);
             tp1 = PAT_to_C(pad);
 
-            sb = "{0:f1} A  {1:f1} C";
-            sb = String.Format(sb, pa1, tp1);
+            sb = String.Format("{0:f1} A  {1:f1} C", pa1, tp1);
             sb.CopyTo(0, text, 0, sb.Length);
             DisplayText(PA1I, text);
             for (i = 0; i < 16; i++)
@@ -2104,8 +2082,7 @@ namespace Tortoise
             pad = ReceiveData[49]; pad += (UInt16)(ReceiveData[50] * 0x100);
             tp2 = PAT_to_C(pad);
 
-            sb = "{0:f1} A  {1:f1} C";
-            sb = String.Format(sb, pa2, tp2);
+            sb = String.Format("{0:f1} A  {1:f1} C", pa2, tp2);
             sb.CopyTo(0, text, 0, sb.Length);  
         }
 
@@ -2114,9 +2091,7 @@ namespace Tortoise
             string txt;
             double val;
             UInt64 lv;
-            byte clv;
-            Boolean test = CheckUnitData();
-            if (test == false) return;          // HaveUnitData not true
+            if (!CheckUnitData()) return;       // HaveUnitData not true
             // If TX1_ON flag is TRUE, we should generate an OFF command
             if (TX1_ON == true)
             {
@@ -2125,7 +2100,6 @@ namespace Tortoise
                 return;
             }
             // Create On Invocation
-            txt = new string('\0', 32);
             txt = TX1Freq.Text;
             if (!double.TryParse(txt, System.Globalization.NumberStyles.Number, null, out val)) return;
             val *= 1000000;
@@ -2137,28 +2111,21 @@ namespace Tortoise
             UInt64 p = (UInt64)val;
             
             F1Cmd[0] = (byte)'A';
-            clv = (byte)(lv & 0xFF);
-            F1Cmd[1] = clv;
+            F1Cmd[1] = (byte)(lv & 0xFF);
             lv >>= 8;
-            clv = (byte)(lv & 0xFF);
-            F1Cmd[2] = clv;
+            F1Cmd[2] = (byte)(lv & 0xFF);
             lv >>= 8;
-            clv = (byte)(lv & 0xFF);
-            F1Cmd[3] = clv;
+            F1Cmd[3] = (byte)(lv & 0xFF);
             lv >>= 8;
-            clv = (byte)(lv & 0xFF);
-            F1Cmd[4] = clv;
-            clv = (byte)(p & 0xFF);
-            F1Cmd[5] = clv;
+            F1Cmd[4] = (byte)(lv & 0xFF);
+            F1Cmd[5] = (byte)(p & 0xFF);
             p >>= 8;
-            clv = (byte)(p & 0xFF);
-            F1Cmd[6] = clv;
+            F1Cmd[6] = (byte)(p & 0xFF);
             TortoiseCommand(F1Cmd, 7);
 
         }
         public void TX_Status(int TX, byte Stat)
         {
-            string s = new string(' ', 256);
             int c = StatusColor(Stat);
             SolidBrush br;
             switch (c)
@@ -2211,24 +2178,18 @@ namespace Tortoise
 
         public void SetFreqPower(int TX, double MHz, double DB)
         {
-            string txt = new string('\0', 32);
-
             if (TX == 1)
             {
                 if (MHz != TX1_Freq)
                 {
                     TX1_Freq = MHz;
-                    txt = "{0:f4}";
-                    txt = String.Format(txt, MHz);
-                    TX1_Freq_Text = txt;
+                    TX1_Freq_Text = String.Format("{0:f4}", MHz);
                     UpdateFlag = true;                    
                 }
                 if (DB != TX1_Power)
                 {
                     TX1_Power = DB;
-                    txt = "{0:f1}";
-                    txt = String.Format(txt, DB);
-                    TX1_Power_Text = txt;
+                    TX1_Power_Text = String.Format("{0:f1}", DB);
                     UpdateFlag = true;
                 }
             }
@@ -2434,17 +2395,15 @@ namespace Tortoise
         // TX is unit, Band is Band from 1 to 8
         public void ChangeBandName(int TX, int Band)
         {
-            Boolean test;
             char[] txt = new char[12];
 
-            test = CheckUnitData();
-            if (test == false) return;          // HaveUnitData not true
+            if (!CheckUnitData()) return;       // HaveUnitData not true
 
             int i;
             BandText bt = new BandText();
-            int B = bt.Band = Band;
-            int tx = bt.TX = TX;
-            GetBand(tx, B, txt);
+            bt.Band = Band;
+            bt.TX = TX;
+            GetBand(TX, Band, txt);
 
 
             bt.CurBandText = new string(txt);  // Local Copy used to Pop up Modal Dialog
@@ -2464,13 +2423,13 @@ namespace Tortoise
                 bt.GetNewName(txt);
                 for (i = 0; i < 8; i++)
                 {
-                    LocalBandText[tx-1, B-1, i] = txt[i];
+                    LocalBandText[TX - 1, Band - 1, i] = txt[i];
                     if (txt[i] == 0) break;
                 }
-                if (LocalBandText[tx - 1, B - 1, 0] == 0)
+                if (LocalBandText[TX - 1, Band - 1, 0] == 0)
                 {
-                    LocalBandText[tx - 1, B - 1, 0] = ' ';
-                    LocalBandText[tx - 1, B - 1, 1] = '\0';
+                    LocalBandText[TX - 1, Band - 1, 0] = ' ';
+                    LocalBandText[TX - 1, Band - 1, 1] = '\0';
                 }
                 DisplayBandText();
                 bt.Dispose();
@@ -2561,7 +2520,6 @@ namespace Tortoise
 
         private void Connect_Click(object sender, System.EventArgs e)
         {
-            Boolean ep;
             string mac;
             DialogResult bresult;
             GetMAC macform = new GetMAC();
@@ -2595,8 +2553,7 @@ namespace Tortoise
                 }
             }
             RequestIPAddresses();   // Build IP Address table
-            ep = Find_TortoiseIP();             // Find the table address for the MAC
-            if (ep == false)
+            if (!Find_TortoiseIP())             // Find the table address for the MAC
                 MessageBox.Show("Can't find MAC", "MAC ERROR", MessageBoxButtons.OKCancel,
                     MessageBoxIcon.Asterisk);
             return;
@@ -2635,9 +2592,8 @@ namespace Tortoise
         {
             UInt32 modemStatus;
             char[] nbuff = new char[32];
-            string nam = new string(' ', 32);
-            if (Connected) return;        
-            nam = "Tortoise";
+            string nam = "Tortoise";
+            if (Connected) return;
             nam.CopyTo(0, nbuff, 0, nam.Length);
             USBHandle = FT_W32_CreateFile(nbuff, 0x80000000 | 0x40000000, 0, 0, 3 /* OPEN_EXISTING */, 2 /* OVERLAPPED */, 0);
             if (USBHandle != 0xFFFFFFFF)
@@ -2811,14 +2767,12 @@ namespace Tortoise
         }
         public double AdtoV(UInt16 Ad)
         {
-            double volts;
             double Ldb = Ad;
             Ldb *= VREF;
             Ldb /= 1024.0;
             Ldb *= 30;
             Ldb /= 10;
-            volts = Ldb;
-            return (volts);
+            return (Ldb);
         }
 
         public void PAStatus(Label L, Byte s)
@@ -2939,8 +2893,7 @@ namespace Tortoise
                 }
             }
             txt[i] = '\0';
-            string er = new string(txt);
-            IPTable[tbl_inx] = er;
+            IPTable[tbl_inx] = new string(txt);
         }
         private void DisplayTextBox(TextBox T, char[] txt)
         {
@@ -2949,8 +2902,7 @@ namespace Tortoise
                 this.Invoke(this.TextBoxDelegate, new object[] { T, txt });
                 return;
             }
-            string s = new string(txt);
-            T.Text = s;
+            T.Text = new string(txt);
             return;
         }
         // Assumes IP Address Table has already been builtln
@@ -2965,8 +2917,7 @@ namespace Tortoise
                 add = IPTable[i];
                 if (add != null)
                 {
-                    Boolean test = TestAddress(add);
-                    if (test == true)
+                    if (TestAddress(add))
                     {
                         add.CopyTo(0, txt, 0, add.Length);
                         DisplayTextBox(Tortoise_IPADDRESS, txt);
@@ -2999,7 +2950,6 @@ namespace Tortoise
             MACTable[tbl_inx, 5] = f;
             string t = a.ToString("X02") + "-" + b.ToString("X02") + "-" + c.ToString("X02") + "-" + d.ToString("X02") + "-" + e.ToString("X02") + "-" + f.ToString("X02");
             tbl_inx++;
-            t = string.Format(t, d, e, f);
             t.CopyTo(0, txt, 0, t.Length);
             DisplayTextBox(Tortoise_MACADDRESS, txt);
         }
@@ -3009,7 +2959,6 @@ namespace Tortoise
         public void RequestMacAddresses()
         {
             byte[] address;
-            int msg_count;
             int i;
             int ri;         // Receive Buffer Index
 
@@ -3069,7 +3018,6 @@ namespace Tortoise
 
             while (Tortoise_Socket.Available > 0)
             {
-                msg_count = Tortoise_Socket.Available;
                 EndPoint Remote = new IPEndPoint(IPAddress.Broadcast, 30718);
                 byte[] dropline = new byte[Tortoise_Socket.Available];
                 try
@@ -3124,7 +3072,6 @@ namespace Tortoise
         public void RequestIPAddresses()
         {
             byte[] address;
-            string add = new string(' ', 64);
             tbl_inx = 0;
 
             Led(Tx_Led, gb);
@@ -3185,7 +3132,6 @@ namespace Tortoise
         {
             byte d0, d1, d2, d3;
             string mac;
-            string format = "{0:d3}.{1:d3}.{2:d3}";
             byte[] address = new byte[4];
 
             char[] test = new char[64];
@@ -3323,12 +3269,7 @@ namespace Tortoise
             {
                 return (false);
             }
-            byte a = ReceiveData[27];
-            byte b = ReceiveData[28];
-            byte cc = ReceiveData[29];
-            i = 0;
-            format = string.Format(format, a, b, cc);
-            if (format == mac)
+            if (string.Format("{0:d3}.{1:d3}.{2:d3}", ReceiveData[27], ReceiveData[28], ReceiveData[29]) == mac)
             {
                 return (true);
             }
@@ -3420,7 +3361,6 @@ namespace Tortoise
         }
         public void LANReceiving()
         {
-            string ErrorMessage;
             try
             {
                 Tortoise_Socket.BeginReceive(this.ReceiveBuffer, 0,
@@ -3431,37 +3371,31 @@ namespace Tortoise
                 LANConnect = 0;
                 Tortoise_Socket.Close();
                 Wait_Ack = true;
-                ErrorMessage = e.Message;
-                MessageBox.Show(ErrorMessage.ToString(), "TORTOISE", MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Asterisk);
+                MessageBox.Show(e.Message, "TORTOISE", MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Asterisk);
                 return;
             }
             catch (ObjectDisposedException e)
             {
                 LANConnect = 0;
                 Wait_Ack = true;
-                ErrorMessage = e.Message;
-
-                MessageBox.Show(ErrorMessage.ToString(), "TORTOISE", MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Asterisk);
+                MessageBox.Show(e.Message, "TORTOISE", MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Asterisk);
                 return;
             }
         }
 
         public double PAT_to_C(UInt16 TAD)
         {
-            double temp;
             double ltab = TAD;
             ltab *= IREF;
             ltab /= 1024.0;
             ltab -= 0.5;
             ltab *= 100;
-            temp = ltab;
-            return (temp);
+            return (ltab);
         }
 
         public Boolean GetBroadcast()
         {
             int msg_count, count, ms;
-            string add = new string(' ', 24);
             tbl_inx = 0;
             rdi = 0;
             ms = 3000;
@@ -3481,9 +3415,7 @@ namespace Tortoise
                 count = Tortoise_Socket.ReceiveFrom(ReceiveData, rdi, msg_count, System.Net.Sockets.SocketFlags.None, ref Remote);
                 if (count > 4)
                 {
-
-                    add = Remote.ToString();
-                    Save_IP(tbl_inx, add);
+                    Save_IP(tbl_inx, Remote.ToString());
                     tbl_inx++;
 
                     if (tbl_inx > 200)
@@ -3525,8 +3457,7 @@ namespace Tortoise
                 F1Cmd[10] = 0;
                 F1Cmd[11] = 0;
                 Int16 dataPointer = 12;
-                Int16 cnt = 0;
-                cnt = Toolbox.ToBytes("     CDMA Parameters", ref F1Cmd, dataPointer);
+                Int16 cnt = Toolbox.ToBytes("     CDMA Parameters", ref F1Cmd, dataPointer);
                 dataPointer += cnt;
                 F1Cmd[dataPointer++] = 0;
                 cnt = Toolbox.ToBytes("-------------------------", ref F1Cmd, dataPointer);
