@@ -2527,7 +2527,7 @@ namespace Tortoise
             if (Connected == true) return;
 
             mac = Tortoise_MACADDRESS.Text;
-            if (mac == "000.000.000")
+            if (mac == defMAC)
             {
                 bresult = MessageBox.Show("Please Enter Supplied MAC",
                     "MAC ERROR", MessageBoxButtons.OKCancel,
@@ -2595,7 +2595,7 @@ namespace Tortoise
             string nam = "Tortoise";
             if (Connected) return;
             nam.CopyTo(0, nbuff, 0, nam.Length);
-            USBHandle = FT_W32_CreateFile(nbuff, 0x80000000 | 0x40000000, 0, 0, 3 /* OPEN_EXISTING */, 2 /* OVERLAPPED */, 0);
+            USBHandle = FT_W32_CreateFile(nbuff, 0x80000000 | 0x40000000, 0, 0, 3 /* OPEN_EXISTING */, 2 /* FT_OPEN_BY_DESCRIPTION */, 0);
             if (USBHandle != 0xFFFFFFFF)
             {
                 unsafe
