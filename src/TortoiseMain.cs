@@ -1361,7 +1361,7 @@ namespace Tortoise
                 }
                 return;
             }
-            if (Connected && HaveUnitData)
+            if (Connected && HaveUnitData && !USB_Send)
             {
                 GetStatus();
                 Command_to_Tortoise();

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -111,7 +112,12 @@ namespace Tortoise.Tests
                 Ui.Press(dialog, "Cancel");
                 Assert.False(dialog.Send);
 
-                Ui.Click(f, "btnCDMA_Click");
+                // The next status request comes at once after Send, while the USB line has yet to write the command
+                Ui.Click(f, "btnCDMA_Click", () =>
+                {
+                    typeof(TortoiseMain).GetField("Ttick", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, (short)0);
+                    typeof(TortoiseMain).GetMethod("Tortoise_Timer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
+                });
                 dialog = Ui.Dialog<CdmaParms>();
                 Ui.Set(dialog, "PnOffset", "168");     // the fields' text, as typing sets it
                 Ui.Set(dialog, "Chip", "12");

@@ -53,11 +53,11 @@ namespace Tortoise.Tests
 
         public static void Close(Form f) { Do(() => { if (!f.IsDisposed) f.Close(); return 0; }); }
 
-        // Clicks a control of the main window: its handler runs on the UI thread, as from a click
-        public static void Click(TortoiseMain f, string handler)
+        // Clicks a control of the main window: its handler runs on the UI thread, as from a click, and then what follows it there
+        public static void Click(TortoiseMain f, string handler, Action then = null)
         {
             MethodInfo m = typeof(TortoiseMain).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
-            marshal.BeginInvoke((Action)(() => m.Invoke(f, new object[] { null, EventArgs.Empty })));
+            marshal.BeginInvoke((Action)(() => { m.Invoke(f, new object[] { null, EventArgs.Empty }); then?.Invoke(); }));
         }
 
         public static T Until<T>(Func<T> probe, int seconds = 20)
